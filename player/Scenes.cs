@@ -51,10 +51,10 @@ public static class Scenes
 		return found;
 	}
 
-	// Resets the engine and builds "trip" or "platform"; the scripts start with Host.Begin.
+	// Builds "trip", "platform" or "desert" (the platform scene whose pool is set to the desert) in the
+	// engine as Host.Reset left it; the scripts start with Host.Begin.
 	public static void Build (string scene, bool tutorial, bool unpooled, int seed)
 	{
-		Host.Reset ();
 		paths.Clear ();
 		made.Clear ();
 		UnityEngine.Random.seed = seed;
@@ -65,11 +65,10 @@ public static class Scenes
 		if (scene == "trip")
 			Trip (tutorial);
 		else
-			Platform (unpooled);
+			Platform (unpooled, scene == "desert");
 		foreach (Component c in made)
 			if (c.GetType ().GetField ("isTut") != null)
 				c.GetType ().GetField ("isTut").SetValue (c, tutorial);
-		Host.Begin ();
 	}
 
 	static void Trip (bool tutorial)
@@ -180,7 +179,7 @@ public static class Scenes
 		return paths [path];
 	}
 
-	static void Platform (bool unpooled)
+	static void Platform (bool unpooled, bool desert)
 	{
 		string ui = "UI Root (2D)/";
 		Labels (ui + "shroom-count", ui + "green-shroom-count", ui + "mission-count", ui + "gift-count", ui + "temp-mission/temp-mission-text");
@@ -217,12 +216,12 @@ public static class Scenes
 		string[] themes = { "city", "forrest", "snow", "desert" };
 		Dictionary<string, GameObject[]> starts = new Dictionary<string, GameObject[]> (), pieces = new Dictionary<string, GameObject[]> ();
 		foreach (string theme in themes) {
-			bool desert = theme == "desert";
+			bool sand = theme == "desert";
 			starts [theme] = new GameObject[] { Piece ("Prefabs/" + theme + "Start", "_coin", "_coin") };
 			pieces [theme] = new GameObject[] {
 				Piece ("Prefabs/" + theme + "0", "_enemy_spawn", "_coin", "_vault_point"),
-				Piece ("Prefabs/" + theme + "1", desert ? "_enemy_arab" : "_Enemy_Meelee", "_Enemy_Flying", "_coin"),
-				Piece ("Prefabs/" + theme + "2", desert ? "_enemy_mummy" : "_Enemy_Ranged", "_ass_point", "_giant_point", "_vault_point"),
+				Piece ("Prefabs/" + theme + "1", sand ? "_enemy_arab" : "_Enemy_Meelee", "_Enemy_Flying", "_coin"),
+				Piece ("Prefabs/" + theme + "2", sand ? "_enemy_mummy" : "_Enemy_Ranged", "_ass_point", "_giant_point", "_vault_point"),
 				Piece ("Prefabs/" + theme + "3", "_coin", "_coin", "_vault_point")
 			};
 		}
@@ -254,6 +253,7 @@ public static class Scenes
 		GameObject mushroom = Box (Make ("Prefabs/Mushroom", typeof (Rigidbody), typeof (MeshRenderer)), Vector3.zero, V (0.6f, 0.6f, 0.6f), true);
 
 		PlatformPool pool = Make ("PlatformPool", typeof (PlatformPool)).GetComponent<PlatformPool> ();
+		pool.desert = desert;
 		pool.cityStart = starts ["city"];
 		pool.cityPieces = pieces ["city"];
 		pool.forrestStart = starts ["forrest"];
