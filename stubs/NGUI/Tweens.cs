@@ -31,6 +31,7 @@ public abstract class NTweener : MonoBehaviour
 		return tween;
 	}
 
+	// Ends within float error of its duration, before a wait of the same length that began with it.
 	void Update ()
 	{
 		factor += (Time.realtimeSinceStartup - last) / duration;
@@ -38,7 +39,7 @@ public abstract class NTweener : MonoBehaviour
 		if (style == Style.PingPong) {
 			float t = factor % 2;
 			Sample (t > 1 ? 2 - t : t);
-		} else if (factor >= 1)
+		} else if (factor >= 0.9999f)
 			Finish ();
 		else
 			Sample (factor);
