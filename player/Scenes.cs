@@ -210,7 +210,7 @@ public static class Scenes
 		Box (Make ("Props/ZoomPoint", V (-88, 2), typeof (MeshRenderer), typeof (PlatformZoomPoint)), Vector3.zero, Vector3.one, true);
 		Box (Make ("Props/Wall", V (-85, 0)), V (0, 1.5f), V (1, 3, 4), false, 16);
 		Box (Make ("Props/CannonBall", V (-83, 5), typeof (Rigidbody), typeof (RemoveForCannonBall)), Vector3.zero, V (0.5f, 0.5f, 0.5f), true);
-		Box (Make ("Props/Barrel(Clone)", V (-81, 1), typeof (Rigidbody)), Vector3.zero, V (1, 1, 1));
+		Box (Make ("Barrel(Clone)", V (-81, 1), typeof (Rigidbody)), Vector3.zero, V (1, 1, 1));
 
 		Make ("Prefabs").SetActive (false);
 		string[] themes = { "city", "forrest", "snow", "desert" };

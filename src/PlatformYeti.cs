@@ -312,6 +312,12 @@ public class PlatformYeti : PlatformEnemy {
 		}
 	}
 	
+	void OnTriggerEnter (Collider col) {
+		if (col.gameObject.tag == "ass") {
+			die (col.transform.root.gameObject);
+		}
+	}
+	
 	void OnCollisionEnter(Collision collision){
 		foreach (ContactPoint contact in collision.contacts) {
 			if(contact.otherCollider.gameObject.tag == "char"){
