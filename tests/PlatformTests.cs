@@ -53,6 +53,7 @@ public class PlatformTests
 		Assert.Equal ("snowStart(Clone)", pieces [0].name);
 		for (int i = 1; i < pieces.Length; i++)
 			Assert.Equal (pieces [i - 1].Find ("_end").position.x, pieces [i].Find ("_start").position.x, 3);
+		Assert.True (Markers (pieces, "_enemy_spawn") > 0 && Markers (pieces, "_Enemy_Meelee") > 0 && Markers (pieces, "_Enemy_Ranged") > 0);
 		Assert.Equal (Markers (pieces, "_enemy_spawn"), Scene.All<PlatformYeti> ().Length);
 		Assert.Equal (Markers (pieces, "_Enemy_Meelee"), Scene.All<PlatformGnomeMelee> ().Length);
 		Assert.Equal (Markers (pieces, "_Enemy_Ranged"), Scene.All<PlatformGnomeRanged> ().Length);
@@ -87,18 +88,19 @@ public class PlatformTests
 	[Fact]
 	public void P2_ThePooledArrangerTakesPiecesEnemiesAndMushroomsFromThePool ()
 	{
-		Scene.Build ("desert", seed: 2);
+		Scene.Build ("desert", seed: 3);
 		Host.Wait (3);
 		// On day 1 the city start object opens the level, even in the desert.
 		Assert.True (Scene.Find ("CityStart"));
 		Transform[] pieces = Pieces ("desert");
-		Assert.NotEmpty (pieces);
+		Assert.True (Markers (pieces, "_enemy_arab") > 0 && Markers (pieces, "_enemy_mummy") > 0);
 		Assert.Equal (Markers (pieces, "_enemy_arab"), System.Array.FindAll (Scene.All<PlatformGnomeMelee> (), g => g.name == "Arabian(Clone)").Length);
 		Assert.Equal (Markers (pieces, "_enemy_mummy"), System.Array.FindAll (Scene.All<PlatformGnomeMelee> (), g => g.name == "MummyClone(Clone)").Length);
 		Assert.Empty (Scene.All<PlatformYeti> ());
 		Rigidbody[] mushrooms = System.Array.FindAll (Scene.All<Rigidbody> (), r => r.name == "Mushroom(Clone)");
 		Assert.Equal (Markers (pieces, "_coin") + 2, mushrooms.Length);
-		Assert.All (mushrooms, m => Assert.True (m.isKinematic && !m.useGravity));
+		Transform[] all = Scene.All<Transform> ();
+		Assert.All (mushrooms, m => Assert.True (m.isKinematic && !m.useGravity && System.Array.Exists (all, t => t.name == "_coin" && (t.position - m.transform.position).magnitude < 0.01f)));
 		Assert.Equal (8, Scene.Get<PlatformCameraControl> ("Main Camera").min_y);
 	}
 
@@ -192,6 +194,9 @@ public class PlatformTests
 		Assert.True (yeti.attacking);
 		Place (yeti.transform.position.x + 0.9f, 0);
 		Assert.True (Char.isDead);
+		// Told that the character died, the yeti stops its attack.
+		Host.Wait (0.3f);
+		Assert.False (yeti.attacking);
 		Scene.Find ("Ass").transform.position = yeti.transform.position;
 		Host.Wait (0.05f);
 		Assert.True (yeti.isDead);

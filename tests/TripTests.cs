@@ -109,7 +109,7 @@ public class TripTests
 	[Fact]
 	public void T5_TheDaysResultsGiveBonusRecordsLevelUpGiftCostumeAndANewMission ()
 	{
-		Scene.Build ("trip", "GameDay=3 Level=2 MetersRecord=5 MushroomRecord=1000");
+		Scene.Build ("trip", "GameDay=3 Level=2 MetersRecord=5 MushroomRecord=1000 CostumeIndex=3");
 		Host.Wait (20);
 		int collected = Ui.collectedMantar;
 		DropCharacter ();
