@@ -238,8 +238,6 @@ namespace UnityEngine
 				Collect (child, found, false);
 		}
 
-		public void SendMessage (string methodName) { gameObject.SendMessage (methodName); }
-
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public Animation animation { get { return gameObject.animation; } }
 		public AudioSource audio { get { return gameObject.audio; } }
