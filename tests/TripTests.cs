@@ -170,6 +170,8 @@ public class TripTests
 		Assert.Equal (0.0001f, Time.timeScale);
 		Host.Wait (0.5f);
 		Assert.True (Scene.Find ("tut1-hint"));
+		// The guide's idle clip steps by real time while the game is slowed.
+		Assert.InRange (Scene.Find ("dayi").animation ["idle"].time, 0.3f, 0.7f);
 		Host.Wait (1);
 		Assert.Equal (1, Scene.Get<UIWidget> ("OK").color.a, 2);
 		Scene.Tap ("OK");
