@@ -12,7 +12,7 @@ namespace UnityEngine
 	public enum QueueMode { CompleteOthers, PlayNow }
 
 	[Flags]
-	public enum RigidbodyConstraints { None = 0, FreezePositionZ = 8, FreezeRotation = 112 }
+	public enum RigidbodyConstraints { FreezePositionZ = 8, FreezeRotation = 112 }
 
 	public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, Android }
 
@@ -179,10 +179,9 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		public Texture mainTexture;
-		Dictionary<string, float> floats = new Dictionary<string, float> ();
-		public void SetFloat (string name, float value) { floats [name] = value; }
-		public float GetFloat (string name) { float f; floats.TryGetValue (name, out f); return f; }
-		internal Material Copy () { Material m = (Material)MemberwiseClone (); m.floats = new Dictionary<string, float> (floats); return m; }
+		// Shader values have nothing to draw here.
+		public void SetFloat (string name, float value) { }
+		internal Material Copy () { return (Material)MemberwiseClone (); }
 	}
 
 	public class Renderer : Component
@@ -202,8 +201,7 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-		public void Play () { isPlaying = true; }
+		public void Play () { }
 	}
 
 	public class GUITexture : Behaviour { }
