@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The runner of the platform scene. It runs right while it is neither blocked nor dead, bounces off a
-/// stomped enemy, and dies while it touches an enemy that is attacking.
+/// stomped enemy, and dies while it touches a living enemy that is attacking.
 /// </summary>
 public class PlatformCharacter : MonoBehaviour {
 	public float runSpeed = 6f;
@@ -41,6 +41,8 @@ public class PlatformCharacter : MonoBehaviour {
 		PlatformGnomeMelee melee = enemy.GetComponent<PlatformGnomeMelee>();
 		PlatformGnomeRanged ranged = enemy.GetComponent<PlatformGnomeRanged>();
 		PlatformYeti yeti = enemy.GetComponent<PlatformYeti>();
+		if (enemy.GetComponent<PlatformEnemy>().isDead)
+			return false;
 		return (melee != null && melee.attacking) || (ranged != null && ranged.attacking) || (yeti != null && yeti.attacking);
 	}
 

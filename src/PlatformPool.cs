@@ -22,6 +22,7 @@ public class PlatformPool : MonoBehaviour {
 			snow = (Random.Range(0,4) == 3) ? false : true;
 		}
 		if (desert) {
+			snow = false;
 			prefabsStart = desertStart;
 			prefabs = desertPieces;
 		}

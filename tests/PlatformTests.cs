@@ -102,6 +102,10 @@ public class PlatformTests
 		Transform[] all = Scene.All<Transform> ();
 		Assert.All (mushrooms, m => Assert.True (m.isKinematic && !m.useGravity && System.Array.Exists (all, t => t.name == "_coin" && (t.position - m.transform.position).magnitude < 0.01f)));
 		Assert.Equal (8, Scene.Get<PlatformCameraControl> ("Main Camera").min_y);
+		// From day 7 the desert still draws gnomes, never yetis.
+		Scene.Build ("desert", "GameDay=8");
+		Host.Wait (3);
+		Assert.Empty (Scene.All<PlatformYeti> ());
 	}
 
 	[Fact]
@@ -172,9 +176,12 @@ public class PlatformTests
 		Host.Wait (1.5f);
 		Assert.True (axe == null);
 		gnome.walkSpeed = 0;
-		Place (gnome.transform.position.x, 6);
+		Assert.True (gnome.attacking);
+		Place (gnome.transform.position.x, 4);
 		Host.Wait (1);
 		Assert.True (gnome.isDead);
+		// A gnome stomped mid-throw stays attacking, but a dead one kills nobody.
+		Assert.False (Char.isDead);
 		Assert.Equal (1, Scene.Gm.activeMissions [1].temp);
 		Assert.Equal (1, Scene.Gm.activeMissions [2].temp);
 	}
