@@ -38,11 +38,11 @@ public class PlatformCharacter : MonoBehaviour {
 	}
 
 	bool IsAttacking(GameObject enemy) {
+		if (enemy.GetComponent<PlatformEnemy>().isDead)
+			return false;
 		PlatformGnomeMelee melee = enemy.GetComponent<PlatformGnomeMelee>();
 		PlatformGnomeRanged ranged = enemy.GetComponent<PlatformGnomeRanged>();
 		PlatformYeti yeti = enemy.GetComponent<PlatformYeti>();
-		if (enemy.GetComponent<PlatformEnemy>().isDead)
-			return false;
 		return (melee != null && melee.attacking) || (ranged != null && ranged.attacking) || (yeti != null && yeti.attacking);
 	}
 

@@ -15,7 +15,7 @@ public class PlatformPool : MonoBehaviour {
 
 	void Awake () {
 		GameManager gm = GameObject.Find("GameManager").GetComponent<GameManager>();
-		// The theme by day, as PlatformLevelArranger.ArrangeLevel picks it; desert is set on the object.
+		// The theme by day, as PlatformLevelArranger.ArrangeLevel picks it; desert is set on the object and has no snow.
 		city = (gm.GameDay < 3) ? true : false;
 		snow = (gm.GameDay < 7) ? false : true;
 		if(gm.GameDay > 10) {
