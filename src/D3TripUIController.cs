@@ -395,7 +395,8 @@ public class D3TripUIController : UIController {
 					// several match, the last index is the one stored.
 					for (int j=0; j<gm.costumeRequiredLevels.Length; j++) {
 						if (gm.Level / 3 + 1 == gm.costumeRequiredLevels[j]) {
-							newCostume.SetActive(true);
+							if (!isTut)
+								newCostume.SetActive(true);
 							gm.BuyCostume = true;
 							gm.CostumeIndex = j;
 						}

@@ -163,7 +163,7 @@ public class TripTests
 	[Fact]
 	public void T6_TheTutorialShowsItsHintsInOrderWhileTimeIsSlowed ()
 	{
-		Scene.Build ("trip", tutorial: true);
+		Scene.Build ("trip", "Level=2", tutorial: true);
 		Host.Wait (0.9f);
 		Assert.Null (Scene.Find ("tut1-hint"));
 		Host.Wait (0.2f);
@@ -184,6 +184,17 @@ public class TripTests
 		Host.Wait (0.5f);
 		Assert.True (Scene.Find ("tut2-hint"));
 		Assert.Null (Scene.Find ("tut3-hint"));
+		Scene.Tap ("OK");
+		Host.Wait (20);
+		DropCharacter ();
+		Host.Wait (8);
+		Assert.True (Scene.Find ("tut3-hint"));
+		Scene.Tap ("OK");
+		Host.Wait (10);
+		// The finished mission reaches the first costume's level; the tutorial shows no costume but
+		// ends its results.
+		Assert.Equal (0, Scene.Gm.CostumeIndex);
+		Assert.Equal (Vector3.zero.y, Scene.Find ("NextDay").transform.localPosition.y);
 	}
 
 	[Fact]
@@ -200,6 +211,14 @@ public class TripTests
 		Host.Wait (0.6f);
 		Assert.InRange (Scene.Get<UIWidget> ("vignette").color.a, -0.01f, 0.01f);
 		Host.Wait (1);
+		Assert.InRange (Scene.Get<UIWidget> ("vignette").color.a, 0.05f, 0.5f);
+		// Stopped and started again, the shake repeats 1.5 s after the new start only.
+		cam.SendMessage ("StopShake");
+		Host.Wait (0.1f);
+		cam.SendMessage ("StartShake");
+		Host.Wait (1.3f);
+		Assert.Equal (0, Scene.Get<UIWidget> ("vignette").color.a, 2);
+		Host.Wait (0.3f);
 		Assert.InRange (Scene.Get<UIWidget> ("vignette").color.a, 0.05f, 0.5f);
 	}
 
