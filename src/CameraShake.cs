@@ -23,7 +23,7 @@ public class CameraShake : MonoBehaviour
 		{
 				// willShake keeps a second effect from starting while one is running.
 				if (!willShake) {
-						StartCoroutine (DoEffect ());
+						StartCoroutine ("DoEffect");
 				}
 		}
 	
@@ -52,7 +52,7 @@ public class CameraShake : MonoBehaviour
 						yield return new WaitForSeconds (1.5f);
 						if (willShake) {
 								willShake = false;
-								StartCoroutine (DoEffect ());
+								StartCoroutine ("DoEffect");
 						}	
 				}
 		}
@@ -93,5 +93,6 @@ public class CameraShake : MonoBehaviour
 						
 						yield return new WaitForSeconds (.05f);
 				}
+				transform.rotation = OriginalRot;
 		}
 }

@@ -267,8 +267,13 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine (IEnumerator routine) { return World.StartRoutine (this, routine); }
 
-		// Stops only what StartCoroutine(string) started, as in the engine; the project starts none that way.
-		public void StopCoroutine (string methodName) { }
+		// Only a routine started by name can be stopped by name, as in the engine.
+		public void StartCoroutine (string methodName)
+		{
+			StartCoroutine ((IEnumerator)GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke (this, null)).routine.name = methodName;
+		}
+
+		public void StopCoroutine (string methodName) { World.Stop (this, methodName); }
 
 		public void InvokeRepeating (string methodName, float time, float repeatRate)
 		{
