@@ -176,7 +176,7 @@ public class PlatformGnomeMelee :PlatformEnemy
 	}
 	void charDisappeared()
 	{
-		if(!isTut)
+		if(!isTut && !isWalking)
 			gnomeBody.animation.CrossFadeQueued("gnome_melee_walk", Time.deltaTime, QueueMode.PlayNow);
 		attacking = false;
 		isWalking = true;

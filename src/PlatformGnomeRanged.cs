@@ -156,7 +156,8 @@ public class PlatformGnomeRanged : PlatformEnemy {
 	void charDisappeared()
 	{
 		
-		gnomeBody.animation.CrossFadeQueued("gnome_ranged_walk", 0.0f, QueueMode.PlayNow);
+		if(!isWalking)
+			gnomeBody.animation.CrossFadeQueued("gnome_ranged_walk", 0.0f, QueueMode.PlayNow);
 		
 		isWalking = true;
 	}
