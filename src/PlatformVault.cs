@@ -38,7 +38,7 @@ public class PlatformVault : MonoBehaviour {
 		// back after a gift has flown to the camera.
 		pillPosition = transform.FindChild("pills").localPosition;
 		coffeePosition = transform.FindChild("coffee").localPosition;
-		doorRotation = transform.FindChild("vault_door").rotation;
+		doorRotation = transform.FindChild("vault_door").localRotation;
 		coinPosition = transform.FindChild ("coinPack").localPosition;
 		greenCoinPack = transform.FindChild ("coinPackGreen").gameObject;
 
@@ -55,7 +55,7 @@ public class PlatformVault : MonoBehaviour {
 	
 			pill.transform.localPosition = pillPosition;
 			coffee.transform.localPosition = coffeePosition;
-			door.transform.rotation = doorRotation;
+			door.transform.localRotation = doorRotation;
 			coinPack.transform.localPosition = coinPosition;
 			greenCoinPack.transform.localPosition = coinPosition;
 	

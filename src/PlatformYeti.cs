@@ -238,7 +238,7 @@ public class PlatformYeti : PlatformEnemy {
 	
 	/// <summary>
 	/// Switches between the animated body and loose physics bones. Colliders tagged platformYeti
-	/// are never touched.
+	/// stay on, and come back on after RemoveRagdoll turned them off.
 	/// </summary>
 	public void SetRagdoll (bool active, Vector3 force) {
 		yetiBody.animation.enabled = !active;
@@ -249,6 +249,8 @@ public class PlatformYeti : PlatformEnemy {
 		foreach (Collider c in cols) {
 			if (c.gameObject.tag != "platformYeti") {
 				c.enabled = active;
+			} else {
+				c.enabled = true;
 			}
 		}
 		Rigidbody[] rigids = transform.FindChild ("Yeti_body").GetComponentsInChildren<Rigidbody>();

@@ -192,6 +192,10 @@ public class PlatformTests
 		Scene.Build ("platform", "Mission2=5");
 		Host.Step ();
 		PlatformYeti yeti = Put<PlatformYeti> (Pool.SpawnYeti (), -115, 1);
+		GameObject tagged = new GameObject ("hit");
+		tagged.AddComponent<Collider> ();
+		tagged.tag = "platformYeti";
+		tagged.transform.parent = yeti.transform.Find ("Yeti_body");
 		Host.Wait (0.5f);
 		Assert.Equal (1.5f, yeti.rigidbody.velocity.x, 1);
 		Place (yeti.transform.position.x + 5, 0);
@@ -208,6 +212,10 @@ public class PlatformTests
 		Host.Wait (0.05f);
 		Assert.True (yeti.isDead);
 		Assert.Equal (1, Scene.Gm.activeMissions [2].temp);
+		// The body goes back to the pool; given out again, it has its tagged colliders on.
+		Host.Wait (6);
+		Assert.Same (yeti.gameObject, Pool.SpawnYeti ());
+		Assert.True (tagged.collider.enabled);
 	}
 
 	static PlatformVault VaultWithCharacter ()
@@ -248,6 +256,11 @@ public class PlatformTests
 		Assert.Equal (gm.TotalMushrooms.ToString (), Scene.Label ("shroom-count"));
 		Host.Wait (3);
 		Assert.False (Scene.Get<UILabel> ("gift-count").enabled);
+		// Placed turned, as the arranger places it, and given out again, the door keeps to the vault.
+		vault.transform.rotation = Quaternion.Euler (270, 180, 0);
+		vault.gameObject.SetActive (false);
+		vault.gameObject.SetActive (true);
+		Assert.Equal (1, System.Math.Abs (vault.transform.Find ("vault_door").localRotation.w), 3);
 	}
 
 	[Fact]
