@@ -83,17 +83,17 @@ public class D3TripTutorial : MonoBehaviour {
 			StartCoroutine(AnimationExtensions.Play(dayi.animation, "idle"));
 		}
 		if (active) {
-			TweenColor.Begin(black,0.5f,blackVisible).method = NTweener.Method.EaseInOut;
-			TweenPosition.Begin(dayi,0.5f,dayiVisible).method = NTweener.Method.EaseInOut;
+			TweenColor.Begin(black,0.5f,blackVisible).method = UITweener.Method.EaseInOut;
+			TweenPosition.Begin(dayi,0.5f,dayiVisible).method = UITweener.Method.EaseInOut;
 			yield return new WaitForSeconds(0.00005f);
 			black.collider.enabled = true;
 			bubble.SetActive(true);
 		}
 		else {
 			bubble.SetActive(false);
-			TweenPosition.Begin(dayi,0.5f,dayiHidden).method = NTweener.Method.EaseInOut;
-			TweenColor.Begin(black,0.5f,blackHidden).method = NTweener.Method.EaseInOut;
-			TweenColor.Begin(OK,0.5f,blackHidden).method = NTweener.Method.EaseInOut;
+			TweenPosition.Begin(dayi,0.5f,dayiHidden).method = UITweener.Method.EaseInOut;
+			TweenColor.Begin(black,0.5f,blackHidden).method = UITweener.Method.EaseInOut;
+			TweenColor.Begin(OK,0.5f,blackHidden).method = UITweener.Method.EaseInOut;
 		}
 
 		// An index outside 0 to 2 toggles no hint group.
@@ -124,7 +124,7 @@ public class D3TripTutorial : MonoBehaviour {
 		}
 		else {
 			yield return new WaitForSeconds(0.00005f);
-			TweenColor.Begin(OK,0.5f,blackVisible).method = NTweener.Method.EaseInOut;
+			TweenColor.Begin(OK,0.5f,blackVisible).method = UITweener.Method.EaseInOut;
 		}
 	}
 

@@ -209,12 +209,12 @@ public class D3TripUIController : UIController {
 		}
 		tempPlaying = true;
 		tempMissionText.text = gm.GetMissionText(index);
-		TweenPosition.Begin(tempMission,0.3f,tempVisible).method = NTweener.Method.EaseInOut;
+		TweenPosition.Begin(tempMission,0.3f,tempVisible).method = UITweener.Method.EaseInOut;
 		tempMission.audio.Play();
 		yield return new WaitForSeconds(0.4f);
 		tempMission.transform.Find("temp-particle").particleSystem.Play();
 		yield return new WaitForSeconds(2f);
-		TweenPosition.Begin(tempMission,0.3f,tempHidden).method = NTweener.Method.EaseInOut;
+		TweenPosition.Begin(tempMission,0.3f,tempHidden).method = UITweener.Method.EaseInOut;
 		yield return new WaitForSeconds(0.5f);
 		// The slot is marked finished only after the banner has slid back out.
 		missions.transform.Find("mission-"+(index+1)+"-holder/tmp-count").GetComponent<UILabel>().SetLocalText(11);
@@ -324,9 +324,9 @@ public class D3TripUIController : UIController {
 		gm.googleAnalytics.LogEvent(new EventHitBuilder().SetEventCategory("Coin").SetEventAction("Collect").SetEventLabel("Trip day " + gm.GameDay).SetEventValue((long)calculated));
 		levelInfo.transform.Find("trip-meter-count").GetComponent<UILabel>().text = character.meters + " M";
 		yield return new WaitForSeconds(1f);
-		TweenPosition.Begin(missions,0.3f,Vector3.zero).method = NTweener.Method.EaseOut;
-		TweenPosition.Begin(levelInfo,0.3f,Vector3.zero).method = NTweener.Method.EaseOut;
-		TweenPosition.Begin(levelBar,0.3f,Vector3.zero).method = NTweener.Method.EaseOut;
+		TweenPosition.Begin(missions,0.3f,Vector3.zero).method = UITweener.Method.EaseOut;
+		TweenPosition.Begin(levelInfo,0.3f,Vector3.zero).method = UITweener.Method.EaseOut;
+		TweenPosition.Begin(levelBar,0.3f,Vector3.zero).method = UITweener.Method.EaseOut;
 		yield return new WaitForSeconds(1f);
 		// Records are compared before they are overwritten. Each new record holds the sequence for
 		// another 0.8 s.
@@ -334,7 +334,7 @@ public class D3TripUIController : UIController {
 			gm.MetersRecord = character.meters;
 			metersRecord.transform.localScale = new Vector3(2f,2f,2f);
 			metersRecord.SetActive(true);
-			TweenScale.Begin(metersRecord,0.3f,Vector3.one).method = NTweener.Method.EaseOut;
+			TweenScale.Begin(metersRecord,0.3f,Vector3.one).method = UITweener.Method.EaseOut;
 			recordSound.audio.Play();
 			yield return new WaitForSeconds(0.8f);
 		}
@@ -342,7 +342,7 @@ public class D3TripUIController : UIController {
 			gm.MushroomRecord = collectedMantar;
 			collectedRecord.transform.localScale = new Vector3(2f,2f,2f);
 			collectedRecord.SetActive(true);
-			TweenScale.Begin(collectedRecord,0.3f,Vector3.one).method = NTweener.Method.EaseOut;
+			TweenScale.Begin(collectedRecord,0.3f,Vector3.one).method = UITweener.Method.EaseOut;
 			recordSound.audio.Play();
 			yield return new WaitForSeconds(0.8f);
 		}
@@ -386,7 +386,7 @@ public class D3TripUIController : UIController {
 					TweenColor.Begin(levelBar.transform.Find("circle-bar").gameObject,1f,Color.green);
 					yield return new WaitForSeconds(1.5f);
 					levelBar.transform.Find("level-count").GetComponent<UILabel>().text = (gm.Level / 3 + 1) + "";
-					TweenPosition.Begin(levelUp,0.3f,Vector3.zero).method = NTweener.Method.EaseOut;
+					TweenPosition.Begin(levelUp,0.3f,Vector3.zero).method = UITweener.Method.EaseOut;
 					yield return new WaitForSeconds(0.5f);
 					levelUp.transform.Find("level-end-mushroom-particle").particleSystem.Play();
 					levelSound.audio.Play();
@@ -422,7 +422,7 @@ public class D3TripUIController : UIController {
 		for (int i=0; i<3; i++) {
 			if (gm.activeMissionsDone[i] == 1) {
 				ActiveMission am = gm.GetNewForCompleted(i);
-				TweenScale.Begin(missions.transform.Find("mission-"+(i+1)+"-holder").gameObject,0.3f,new Vector3(1f,0f,1f)).method = NTweener.Method.EaseInOut;
+				TweenScale.Begin(missions.transform.Find("mission-"+(i+1)+"-holder").gameObject,0.3f,new Vector3(1f,0f,1f)).method = UITweener.Method.EaseInOut;
 				yield return new WaitForSeconds(0.3f);
 				missions.transform.Find("mission-"+(i+1)+"-holder/text").GetComponent<UILabel>().text = gm.GetMissionText(i);
 				missions.transform.Find("mission-"+(i+1)+"-holder/bg").GetComponent<UISprite>().spriteName = "active-bg";
@@ -436,20 +436,20 @@ public class D3TripUIController : UIController {
 					missions.transform.Find("mission-"+(i+1)+"-holder/count").GetComponent<UILabel>().enabled = false;
 					missions.transform.Find("mission-"+(i+1)+"-holder/tmp-count").GetComponent<UILabel>().enabled = false;
 				}
-				TweenScale.Begin(missions.transform.Find("mission-"+(i+1)+"-holder").gameObject,0.3f,new Vector3(1f,1f,1f)).method = NTweener.Method.EaseInOut;
+				TweenScale.Begin(missions.transform.Find("mission-"+(i+1)+"-holder").gameObject,0.3f,new Vector3(1f,1f,1f)).method = UITweener.Method.EaseInOut;
 				yield return new WaitForSeconds(0.3f);
 			}
 		}
 		yield return new WaitForSeconds(0.5f);
-		TweenPosition.Begin(nextDay,0.5f,Vector3.zero).method = NTweener.Method.EaseOut;
+		TweenPosition.Begin(nextDay,0.5f,Vector3.zero).method = UITweener.Method.EaseOut;
 	}
 
 	public void HideLevelEnd() {
-		TweenPosition.Begin(missions,0.5f,new Vector3(0f,-500f,0f)).method = NTweener.Method.EaseOut;
-		TweenPosition.Begin(levelInfo,0.5f,new Vector3(0f,350f,0f)).method = NTweener.Method.EaseOut;
-		TweenPosition.Begin(levelBar,0.5f,new Vector3(0f,500f,0f)).method = NTweener.Method.EaseOut;
-		TweenPosition.Begin(levelUp,0.5f,new Vector3(0f,-500f,0f)).method = NTweener.Method.EaseOut;
-		TweenPosition.Begin(nextDay,0.5f,new Vector3(0f,500f,0f)).method = NTweener.Method.EaseOut;
+		TweenPosition.Begin(missions,0.5f,new Vector3(0f,-500f,0f)).method = UITweener.Method.EaseOut;
+		TweenPosition.Begin(levelInfo,0.5f,new Vector3(0f,350f,0f)).method = UITweener.Method.EaseOut;
+		TweenPosition.Begin(levelBar,0.5f,new Vector3(0f,500f,0f)).method = UITweener.Method.EaseOut;
+		TweenPosition.Begin(levelUp,0.5f,new Vector3(0f,-500f,0f)).method = UITweener.Method.EaseOut;
+		TweenPosition.Begin(nextDay,0.5f,new Vector3(0f,500f,0f)).method = UITweener.Method.EaseOut;
 	}
 
 	private void TogglePauseMenu() {
@@ -459,7 +459,7 @@ public class D3TripUIController : UIController {
 		if (pause) {
 			pauseIcon.spriteName = "play-icon";
 			Time.timeScale = 0;
-			TweenPosition.Begin(missions,0.3f,Vector3.zero).method = NTweener.Method.EaseOut;
+			TweenPosition.Begin(missions,0.3f,Vector3.zero).method = UITweener.Method.EaseOut;
 			homeButton.SetActive(true);
 			dayText.gameObject.SetActive(true);
 			totalMushroomCount.SetActive(true);
@@ -474,7 +474,7 @@ public class D3TripUIController : UIController {
 		else {
 			pauseIcon.spriteName = "pause-icon";
 			Time.timeScale = 1;
-			TweenPosition.Begin(missions,0.3f,Vector3.up * -500).method = NTweener.Method.EaseIn;
+			TweenPosition.Begin(missions,0.3f,Vector3.up * -500).method = UITweener.Method.EaseIn;
 			homeButton.SetActive(false);
 			dayText.gameObject.SetActive(false);
 			totalMushroomCount.SetActive(false);

@@ -209,7 +209,7 @@ public class PlatformVault : MonoBehaviour {
 		// of the view while the camera moves.
 		gift.transform.parent = GameObject.Find("Main Camera").transform;
 		TweenPosition tPos = TweenPosition.Begin(gift, 0.5f, new Vector3(0,0,4));
-		tPos.method = NTweener.Method.EaseInOut;
+		tPos.method = UITweener.Method.EaseInOut;
 		
 		yield return new WaitForSeconds(0.5f);
 

@@ -16,7 +16,7 @@ public class SlidingPlatform : MonoBehaviour
 				
 				Vector3[] poses = new Vector3[]{startPos,endPos};
 				
-				TweenPosition.Begin (gameObject, speed, endPos).style=NTweener.Style.PingPong;
+				TweenPosition.Begin (gameObject, speed, endPos).style=UITweener.Style.PingPong;
 	
 		}
 

@@ -1,8 +1,8 @@
-// Stand-in for NGUI's tweens (NTweener, TweenPosition, TweenScale, TweenColor). Tweens count real time,
+// Stand-in for NGUI's tweens (UITweener, TweenPosition, TweenScale, TweenColor). Tweens count real time,
 // so they run while Time.timeScale is near 0.
 using UnityEngine;
 
-public abstract class NTweener : MonoBehaviour
+public abstract class UITweener : MonoBehaviour
 {
 	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
 	public enum Style { Once, PingPong }
@@ -13,14 +13,14 @@ public abstract class NTweener : MonoBehaviour
 	float factor, last;
 
 	// The tween on the object, added when there is none.
-	protected static T Get<T> (GameObject go) where T : NTweener
+	protected static T Get<T> (GameObject go) where T : UITweener
 	{
 		T tween = go.GetComponent<T> ();
 		return tween != null ? tween : go.AddComponent<T> ();
 	}
 
 	// Starts the tween from now, from its current from value.
-	protected static T Restart<T> (T tween, float duration) where T : NTweener
+	protected static T Restart<T> (T tween, float duration) where T : UITweener
 	{
 		tween.duration = duration;
 		tween.factor = 0;
@@ -65,7 +65,7 @@ public abstract class NTweener : MonoBehaviour
 	protected abstract void OnUpdate (float t);
 }
 
-public class TweenPosition : NTweener
+public class TweenPosition : UITweener
 {
 	public Vector3 from, to;
 
@@ -80,7 +80,7 @@ public class TweenPosition : NTweener
 	protected override void OnUpdate (float t) { transform.localPosition = Vector3.Lerp (from, to, t); }
 }
 
-public class TweenScale : NTweener
+public class TweenScale : UITweener
 {
 	public Vector3 from, to;
 
@@ -96,7 +96,7 @@ public class TweenScale : NTweener
 }
 
 // Tweens a UIWidget's color, else the renderer's material color.
-public class TweenColor : NTweener
+public class TweenColor : UITweener
 {
 	public Color from, to;
 
