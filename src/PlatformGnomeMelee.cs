@@ -45,7 +45,7 @@ public class PlatformGnomeMelee :PlatformEnemy
 		gnomeBody.animation["gnome_melee_attack"].speed = 2f;
 		// Mask with only layer 12 set, used by the attack capsule check.
 		charLayer = 1 << 12;
-		ignoreDirectionLayer = ~45060;
+		ignoreDirectionLayer = ~((1 << 2) | (1 << 12) | (1 << 13) | (1 << 15));
 		SetRagdoll(false,Vector3.zero);
 		// Movement and sensing run every 0.2 s rather than every frame. OnDisable cancels this and
 		// OnEnable restarts it on pooled reuse.

@@ -29,7 +29,7 @@ public class PlatformGnomeRanged : PlatformEnemy {
 		character = GameObject.Find("Char(Clone)").GetComponent<PlatformCharacter>();
 		gnomeBody = transform.FindChild("gnome_body").gameObject;
 		charLayer = 1 << 12;
-		ignoreDirectionLayer = ~45060;
+		ignoreDirectionLayer = ~((1 << 2) | (1 << 12) | (1 << 13) | (1 << 15));
 		SetRagdoll(false,Vector3.zero);
 		InvokeRepeating ("NiceUpdate", 0.0f, 0.2f);
 		pool = GameObject.Find("PlatformPool").GetComponent<PlatformPool>();
