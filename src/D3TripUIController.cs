@@ -65,8 +65,7 @@ public class D3TripUIController : UIController {
 	{
 		if (!adRecieved) {
 			adRecieved = true;
-			float height = 50f;
-			height = AdMobAndroid.getAdViewHeight();
+			float height = AdMobAndroid.getAdViewHeight();
 			if (height == 0)
 				height = 50f;
 			GameObject.Find("PanelTL").transform.localPosition += Vector3.down * height;

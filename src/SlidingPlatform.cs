@@ -14,8 +14,6 @@ public class SlidingPlatform : MonoBehaviour
 	
 				transform.localPosition = startPos;
 				
-				Vector3[] poses = new Vector3[]{startPos,endPos};
-				
 				TweenPosition.Begin (gameObject, speed, endPos).style=UITweener.Style.PingPong;
 	
 		}
