@@ -96,7 +96,7 @@ public class D3TripCamera : MonoBehaviour
 		// never speeds it up.
 		gap = Mathf.Floor (gap * 100) / 100f;
 		gap -= charPos;
-		gap = gap <= 0 ? (float)0 : gap;
+		gap = gap <= 0 ? 0 : gap;
 		Vector3 v = Vector3.right * character.horizontalSpeed ;
 		v.x -= gap;
 		rigidbody.velocity = v;

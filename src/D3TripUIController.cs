@@ -320,7 +320,7 @@ public class D3TripUIController : UIController {
 		if (!isTut)
 			levelInfo.transform.Find("day-bonus").GetComponent<UILabel>().text = bonus.ToString();
 		gm.TotalMushrooms += calculated;
-		gm.googleAnalytics.LogEvent(new EventHitBuilder().SetEventCategory("Coin").SetEventAction("Collect").SetEventLabel("Trip day " + gm.GameDay).SetEventValue((long)calculated));
+		gm.googleAnalytics.LogEvent(new EventHitBuilder().SetEventCategory("Coin").SetEventAction("Collect").SetEventLabel("Trip day " + gm.GameDay).SetEventValue(calculated));
 		levelInfo.transform.Find("trip-meter-count").GetComponent<UILabel>().text = character.meters + " M";
 		yield return new WaitForSeconds(1f);
 		TweenPosition.Begin(missions,0.3f,Vector3.zero).method = UITweener.Method.EaseOut;
@@ -454,7 +454,7 @@ public class D3TripUIController : UIController {
 	private void TogglePauseMenu() {
 		// The pause state is read from the icon sprite, so the icon and the time scale must always
 		// change together.
-		bool pause = pauseIcon.spriteName == "pause-icon" ? true : false;
+		bool pause = pauseIcon.spriteName == "pause-icon";
 		if (pause) {
 			pauseIcon.spriteName = "play-icon";
 			Time.timeScale = 0;

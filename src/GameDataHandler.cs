@@ -200,7 +200,7 @@ public class GameDataHandler : MonoBehaviour
 				// Any nonzero value counts as owned. Purchases store 1.
 				int status = (int)playerHash [itemName];
 		
-				return status == 0 ? false : true;
+				return status != 0;
 		}
 	
 	/// <summary>

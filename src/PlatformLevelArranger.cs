@@ -120,10 +120,10 @@ public class PlatformLevelArranger : MonoBehaviour {
 		// Days 1-2 are city, 3-6 forest and 7-10 snow. After day 10, Range(0,4) gives 3 one time
 		// in four, so snow is three in four and forest one in four. City is tested first, so it
 		// wins over snow.
-		city = (gm.GameDay < 3) ? true : false;
-		snow = (gm.GameDay < 7) ? false : true;
+		city = gm.GameDay < 3;
+		snow = gm.GameDay >= 7;
 		if(gm.GameDay > 10) {
-			snow = (Random.Range(0,4) == 3) ? false : true;
+			snow = Random.Range(0,4) != 3;
 		}
 		if(city) {
 

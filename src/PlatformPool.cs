@@ -16,10 +16,10 @@ public class PlatformPool : MonoBehaviour {
 	void Awake () {
 		GameManager gm = GameObject.Find("GameManager").GetComponent<GameManager>();
 		// The theme by day, as PlatformLevelArranger.ArrangeLevel picks it; desert is set on the object and has no snow.
-		city = (gm.GameDay < 3) ? true : false;
-		snow = (gm.GameDay < 7) ? false : true;
+		city = gm.GameDay < 3;
+		snow = gm.GameDay >= 7;
 		if(gm.GameDay > 10) {
-			snow = (Random.Range(0,4) == 3) ? false : true;
+			snow = Random.Range(0,4) != 3;
 		}
 		if (desert) {
 			snow = false;

@@ -48,7 +48,7 @@ public class WhiteScreen : MonoBehaviour {
 			if(show == true){
 				renderer.enabled = true;	
 			}
-			float update = (iter*1f)/step;
+			float update = iter/step;
 			for(int i = 0; i < step; i++){
 				c.a += update;
 				renderer.material.color = c;
