@@ -63,11 +63,11 @@ public class GameDataHandler : MonoBehaviour
 		
 				// Overwrites the working file with the bundled defaults. playerHash itself is left
 				// unchanged here.
-				Hashtable playerHash2 = new Hashtable ();
+				Hashtable defaultHash = new Hashtable ();
 		
-				PropertyListSerializer.LoadPlistFromFile (rawPlistFilePath, playerHash2);
+				PropertyListSerializer.LoadPlistFromFile (rawPlistFilePath, defaultHash);
 		
-				PropertyListSerializer.SavePlistToFile (plistFilePath, playerHash2);
+				PropertyListSerializer.SavePlistToFile (plistFilePath, defaultHash);
 		}
 
 	static void SavePlayerOptions ()
