@@ -22,11 +22,9 @@ public class D3TripCamera : MonoBehaviour
 	{
 		pool = GameObject.Find ("Pool").GetComponent<D3TripPool> ();
 		
-		float dist;
-		
 		// The visible frustum at the character's depth sets the layout. The follow offset sits 5
 		// units inside half the width, and the first segment starts at the bottom edge.
-		dist = character.transform.position.z - transform.position.z;
+		float dist = character.transform.position.z - transform.position.z;
 		
 		float height = getFrustumHeight (dist);
 		
